@@ -1,3 +1,4 @@
+using VELTATIA.Network;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -141,81 +142,93 @@ namespace AxManager
 
             foreach (var h in data)
             {
-                // reg_dt is turned into local time before formatting, so the shown time depends on
-                // the machine's time zone setting.
-                var dt = h.reg_dt.ToLocalTime();
-
-                var it = new ListViewItem(dt.ToString("yyyy-MM-dd HH:mm:ss"));
                 // Card numbers above 10000 get an "S" prefix and the offset removed, e.g. 10005
                 // shows as "S5"; 10000 itself shows as "10000".
-                it.SubItems.Add(h.card_idx <= 10000 ? h.card_idx.ToString() : "S" + (h.card_idx - 10000).ToString());
-
-                switch (h.category)
-                {
-                    case 0:
-                        it.SubItems.Add("충전");
-                        it.BackColor = System.Drawing.Color.Yellow;
-                        break;
-                    case 1:
-                        it.SubItems.Add("이용");
-                        it.BackColor = System.Drawing.Color.MistyRose;
-                        break;
-                    case 2:
-                        it.SubItems.Add("정지");
-                        it.BackColor = System.Drawing.Color.LightCyan;
-                        break;
-                    case 6:
-                        it.SubItems.Add("획득");
-                        it.BackColor = System.Drawing.Color.Orange;
-                        break;
-                    default:
-                        it.SubItems.Add("-");
-                        break;
-                }
-
-                it.SubItems.Add(h.amount.ToString("N0"));
-                it.SubItems.Add(h.after_value.ToString("N0"));
-
-                string usageTime = "";
-                // For stops (2) and earned time (6) the text starts with "-", and any time parts
-                // are appended after it, e.g. 90 secs gives "- 1분 30초".
-                if (h.category == 2 || h.category == 6)
-                {
-                    usageTime = "-";
-                }
-                // Negative seconds are shown by size only; this flips the sign on the record
-                // object itself.
-                if (h.secs < 0) h.secs *= -1;
-
-                // Parts equal to zero are left out, e.g. 3725 gives "1시간 2분 5초", 3600 gives "1시간"
-                // and 0 gives an empty cell.
-                int hours = h.secs >= 3600 ? h.secs / 3600 : 0;
-                int minutes = h.secs >= 60 ? h.secs / 60 % 60 : 0;
-                int seconds = h.secs % 60;
-
-                if (hours > 0)
-                {
-                    if (usageTime != "") usageTime += " ";
-                    usageTime += hours.ToString() + "시간";
-                }
-                if (minutes > 0)
-                {
-                    if (usageTime != "") usageTime += " ";
-                    usageTime += minutes.ToString() + "분";
-                }
-                if (seconds > 0)
-                {
-                    if (usageTime != "") usageTime += " ";
-                    usageTime += seconds.ToString() + "초";
-                }
-
-                it.SubItems.Add(usageTime);
-                it.SubItems.Add(h.kid > 0 ? h.kid.ToString() : "-");
+                string number = h.card_idx <= 10000 ? h.card_idx.ToString() : "S" + (h.card_idx - 10000).ToString();
+                var it = CreateHistoryItem(h.reg_dt, number, h.category, h.amount, h.after_value, h.secs, h.kid);
 
                 listViewMachineHistory.Items.Add(it);
             }
 
             listViewMachineHistory.EndUpdate();
+        }
+
+        /// <summary>
+        /// Builds one history row; number is the text of the second column. Also used by
+        /// CardHistoryForm.
+        /// </summary>
+        internal static ListViewItem CreateHistoryItem(DateTime reg_dt, string number, int category, int amount, int after_value, int secs, int kid)
+        {
+            // reg_dt is turned into local time before formatting, so the shown time depends on
+            // the machine's time zone setting.
+            var dt = reg_dt.ToLocalTime();
+
+            var it = new ListViewItem(dt.ToString("yyyy-MM-dd HH:mm:ss"));
+            it.SubItems.Add(number);
+
+            switch (category)
+            {
+                case 0:
+                    it.SubItems.Add("충전");
+                    it.BackColor = System.Drawing.Color.Yellow;
+                    break;
+                case 1:
+                    it.SubItems.Add("이용");
+                    it.BackColor = System.Drawing.Color.MistyRose;
+                    break;
+                case 2:
+                    it.SubItems.Add("정지");
+                    it.BackColor = System.Drawing.Color.LightCyan;
+                    break;
+                case 6:
+                    it.SubItems.Add("획득");
+                    it.BackColor = System.Drawing.Color.Orange;
+                    break;
+                default:
+                    it.SubItems.Add("-");
+                    break;
+            }
+
+            it.SubItems.Add(amount.ToString("N0"));
+            it.SubItems.Add(after_value.ToString("N0"));
+
+            string usageTime = "";
+            // For stops (2) and earned time (6) the text starts with "-", and any time parts
+            // are appended after it, e.g. 90 secs gives "- 1분 30초".
+            if (category == 2 || category == 6)
+            {
+                usageTime = "-";
+            }
+            // Negative seconds are shown by size only; this flips the sign of the parameter, so
+            // the caller's record keeps its value.
+            if (secs < 0) secs *= -1;
+
+            // Parts equal to zero are left out, e.g. 3725 gives "1시간 2분 5초", 3600 gives "1시간"
+            // and 0 gives an empty cell.
+            int hours = secs >= 3600 ? secs / 3600 : 0;
+            int minutes = secs >= 60 ? secs / 60 % 60 : 0;
+            int seconds = secs % 60;
+
+            if (hours > 0)
+            {
+                if (usageTime != "") usageTime += " ";
+                usageTime += hours.ToString() + "시간";
+            }
+            if (minutes > 0)
+            {
+                if (usageTime != "") usageTime += " ";
+                usageTime += minutes.ToString() + "분";
+            }
+            if (seconds > 0)
+            {
+                if (usageTime != "") usageTime += " ";
+                usageTime += seconds.ToString() + "초";
+            }
+
+            it.SubItems.Add(usageTime);
+            it.SubItems.Add(kid > 0 ? kid.ToString() : "-");
+
+            return it;
         }
 
         /// <summary>
@@ -242,6 +255,58 @@ namespace AxManager
         {
             var selectedDateTime = dateTimePicker.Value;
             UniLib.Singleton<WebSocketManager>.Instance.SendMachineHistory(machineNumber, selectedDateTime);
+        }
+
+        /// <summary>
+        /// Each button of 시간 회수 and 기계 관리 asks first, then sends for the shown machine.
+        /// </summary>
+        private bool Confirm(string message, string caption)
+        {
+            return MessageBox.Show(this, machineNumber.ToString() + "번 기계" + message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes;
+        }
+
+        private void DeleteTime(int secs, string text)
+        {
+            if (Confirm("의 시간을 " + text + " 회수하시겠습니까?", "시간 회수"))
+            {
+                UniLib.Singleton<WebSocketManager>.Instance.SendDeleteTime(machineNumber, secs);
+            }
+        }
+
+        private void buttonDelete10m_Click(object sender, EventArgs e)
+        {
+            DeleteTime(600, "10분");
+        }
+
+        private void buttonDelete30m_Click(object sender, EventArgs e)
+        {
+            DeleteTime(1800, "30분");
+        }
+
+        private void buttonDelete60m_Click(object sender, EventArgs e)
+        {
+            DeleteTime(3600, "1시간");
+        }
+
+        private void buttonDeleteAll_Click(object sender, EventArgs e)
+        {
+            DeleteTime(0, "전체");
+        }
+
+        private void buttonReboot_Click(object sender, EventArgs e)
+        {
+            if (Confirm(" PC를 재부팅하시겠습니까?", "PC 재부팅"))
+            {
+                UniLib.Singleton<WebSocketManager>.Instance.SendRebootPC(machineNumber);
+            }
+        }
+
+        private void buttonQuit_Click(object sender, EventArgs e)
+        {
+            if (Confirm(" PC를 종료하시겠습니까?", "PC 종료"))
+            {
+                UniLib.Singleton<WebSocketManager>.Instance.SendShutdownPC(machineNumber);
+            }
         }
 
         protected override void Dispose(bool disposing)
@@ -344,6 +409,7 @@ namespace AxManager
             buttonDelete10m.TabIndex = 5;
             buttonDelete10m.Text = "10분";
             buttonDelete10m.UseVisualStyleBackColor = false;
+            buttonDelete10m.Click += buttonDelete10m_Click;
             // 
             // buttonDelete30m
             // 
@@ -357,6 +423,7 @@ namespace AxManager
             buttonDelete30m.TabIndex = 6;
             buttonDelete30m.Text = "30분";
             buttonDelete30m.UseVisualStyleBackColor = false;
+            buttonDelete30m.Click += buttonDelete30m_Click;
             // 
             // buttonDelete60m
             // 
@@ -370,6 +437,7 @@ namespace AxManager
             buttonDelete60m.TabIndex = 7;
             buttonDelete60m.Text = "1시간";
             buttonDelete60m.UseVisualStyleBackColor = false;
+            buttonDelete60m.Click += buttonDelete60m_Click;
             // 
             // buttonDeleteAll
             // 
@@ -383,6 +451,7 @@ namespace AxManager
             buttonDeleteAll.TabIndex = 8;
             buttonDeleteAll.Text = "전체";
             buttonDeleteAll.UseVisualStyleBackColor = false;
+            buttonDeleteAll.Click += buttonDeleteAll_Click;
             // 
             // buttonRefreshLog
             // 
@@ -421,6 +490,7 @@ namespace AxManager
             buttonReboot.TabIndex = 11;
             buttonReboot.Text = "재부팅";
             buttonReboot.UseVisualStyleBackColor = false;
+            buttonReboot.Click += buttonReboot_Click;
             // 
             // buttonQuit
             // 
@@ -434,6 +504,7 @@ namespace AxManager
             buttonQuit.TabIndex = 12;
             buttonQuit.Text = "종료";
             buttonQuit.UseVisualStyleBackColor = false;
+            buttonQuit.Click += buttonQuit_Click;
             // 
             // dateTimePicker
             // 

@@ -1,3 +1,4 @@
+using VELTATIA.Network;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Concurrent;

@@ -1,3 +1,4 @@
+using VELTATIA.Network;
 using System;
 using System.ComponentModel;
 using System.Drawing;

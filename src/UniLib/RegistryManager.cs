@@ -11,6 +11,18 @@ namespace UniLib
         /// Empty means no software key set; all reads then return defaults and writes do nothing.
         /// </summary>
         private string software = "";
+
+        /// <summary>
+        /// The one shared instance, the same object as Singleton&lt;RegistryManager&gt;.Instance.
+        /// </summary>
+        public static RegistryManager Instance
+        {
+            get
+            {
+                return Singleton<RegistryManager>.Instance;
+            }
+        }
+
         public RegistryManager()
         {
 

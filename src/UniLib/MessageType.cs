@@ -1,0 +1,9 @@
+namespace UniLib
+{
+    /// <summary>
+    /// Kind of a PipeData message.
+    /// </summary>
+    public enum MessageType
+    {
+    }
+}
