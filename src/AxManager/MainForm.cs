@@ -82,6 +82,9 @@ namespace AxManager
             string comPort = UniLib.Singleton<UniLib.RegistryManager>.Instance.GetString("RF-COMPort", "COM3");
             serialRF = new TokSerialRF(comPort, 9600);
             serialRF.OpenSerialPort();
+            // Environment.Exit skips FormClosing, and Mono does not end the process while the
+            // port's read thread runs, so the port is also closed on the way out.
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => serialRF.CloseSerialPort();
 
             if (_cardInfoForm == null)
             {

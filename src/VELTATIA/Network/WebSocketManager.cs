@@ -31,13 +31,16 @@ namespace VELTATIA.Network
         private string _url = "";
         private ClientWebSocket _socket;
         private bool _forceDisconnected = false;
+        private bool _connected = false;
 
+        /// <summary>
+        /// Turns false on ForceDisconnect, or once the OnDisconnected handlers have run.
+        /// </summary>
         public bool IsConnected
         {
             get
             {
-                ClientWebSocket socket = _socket;
-                return socket != null && socket.State == WebSocketState.Open;
+                return _connected;
             }
         }
 
@@ -73,6 +76,7 @@ namespace VELTATIA.Network
                     return;
                 }
 
+                _connected = true;
                 Thread receiveThread = new Thread(() => ReceiveLoop(socket));
                 receiveThread.IsBackground = true;
                 receiveThread.Start();
@@ -85,6 +89,7 @@ namespace VELTATIA.Network
         public void ForceDisconnect()
         {
             _forceDisconnected = true;
+            _connected = false;
             if (_socket != null)
             {
                 _socket.Abort();
@@ -126,6 +131,7 @@ namespace VELTATIA.Network
             if (_forceDisconnected == false && socket == _socket)
             {
                 OnDisconnected?.Invoke(this, reason);
+                _connected = false;
             }
         }
 
@@ -135,7 +141,7 @@ namespace VELTATIA.Network
         private void Send(string id, params object[] fields)
         {
             ClientWebSocket socket = _socket;
-            if (IsConnected == false)
+            if (IsConnected == false || socket.State != WebSocketState.Open)
             {
                 Trace.WriteLine("Not connected to server.");
                 return;
