@@ -238,19 +238,21 @@ namespace UniLib
         /// </summary>
         public virtual void Close()
         {
+            // Taken out first: Shutdown ends the pending receive, whose callback calls Close too.
+            Socket clientSocket = System.Threading.Interlocked.Exchange(ref _clientSocket, null);
+
             try
             {
-                if (_clientSocket != null && _clientSocket.Connected)
+                if (clientSocket != null && clientSocket.Connected)
                 {
-                    _clientSocket.Shutdown(SocketShutdown.Both);
-                    _clientSocket.Close();
+                    clientSocket.Shutdown(SocketShutdown.Both);
+                    clientSocket.Close();
                 }
 
-                if (_clientSocket != null)
+                if (clientSocket != null)
                 {
-                    _clientSocket.Dispose();
+                    clientSocket.Dispose();
                 }
-                _clientSocket = null;
                 Trace.WriteLine("Client closed.");
             }
             catch (SocketException se)

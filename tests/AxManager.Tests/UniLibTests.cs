@@ -35,8 +35,8 @@ namespace AxManager.Tests
                 peer.GetStream().Write(reply, 0, reply.Length);
                 Assert.True(SpinWait.SpinUntil(() => received != null, 5000));
                 Assert.Equal("{\"ID\":\"PONG\"}\n", received);
+                client.Close();
             }
-            client.Close();
             listener.Stop();
             Assert.Equal(NetClient.ConnectState.Disconnected, client.State);
         }
