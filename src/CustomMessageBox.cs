@@ -31,5 +31,8 @@ public static class CustomMessageBox
         msgForm.Controls.Add(btn);
 
         msgForm.ShowDialog();
+        // A closed modal form is not disposed by itself, nor is the label's font.
+        msgForm.Dispose();
+        lbl.Font.Dispose();
     }
 }

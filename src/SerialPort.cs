@@ -86,9 +86,13 @@ public class TokSerialPort
 			SerialPort.WriteTimeout = WriteTimeout;
 			SerialPort.Open();
 
-			// The read thread is started only once; a reopened port reuses the running thread.
-			if(UpdateMethod == LoopUpdateMethod.Threading && serialThread == null)
+			// A running read thread is reused; one that a close ended is waited for and started anew.
+			if(UpdateMethod == LoopUpdateMethod.Threading && (serialThread == null || !isRunning))
             {
+				if(serialThread != null)
+				{
+					serialThread.Join();
+				}
 				StartSerialThread();
 			}
 		}
@@ -157,6 +161,7 @@ public class TokSerialPort
 		
 		if(SerialPort != null)
         {
+			SerialPort.Close();
 			SerialPort = null;
 		}
 		
@@ -199,8 +204,9 @@ public class TokSerialPort
             {
 				byte[] bufTemp = new byte[BUFFER_SIZE];
 				// With the short ReadTimeout, an idle port surfaces as a TimeoutException handled
-				// below.
-				int bytes = SerialPort.Read(bufTemp, 0, BUFFER_SIZE);
+				// below. Only what still fits after the unparsed bytes is read; the rest waits in the
+				// port for the next pass.
+				int bytes = SerialPort.Read(bufTemp, 0, BUFFER_SIZE - m_iSizeRead);
 				
 				if(bytes > 0)
                 {
@@ -224,6 +230,7 @@ public class TokSerialPort
 		}
         catch(Exception ex)
         {
+			Trace.WriteLine("Error 4: " + ex.Message.ToString());
 			bool open = SerialPort.IsOpen;
 		}
 	}

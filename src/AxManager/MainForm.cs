@@ -836,6 +836,11 @@ namespace AxManager
 
         private void buttonRebootAllPC_Click(object sender, EventArgs e)
         {
+            if (_currentSubForm == _lockScreenForm)
+            {
+                return;
+            }
+
             var result = MessageBox.Show(this, "전체 PC를 재부팅하시겠습니까?", "전체 PC 재부팅", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
             if (result == System.Windows.Forms.DialogResult.Yes)
             {
@@ -845,6 +850,11 @@ namespace AxManager
 
         private void buttonShutdownAllPC_Click(object sender, EventArgs e)
         {
+            if (_currentSubForm == _lockScreenForm)
+            {
+                return;
+            }
+
             var result = MessageBox.Show(this, "전체 PC를 종료하시겠습니까?", "전체 PC 종료", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
             if (result == System.Windows.Forms.DialogResult.Yes)
             {

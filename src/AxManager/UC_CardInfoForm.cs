@@ -64,6 +64,10 @@ namespace AxManager
             {
                 buttonResetCredit.Visible = true;
             }
+            else
+            {
+                buttonResetCredit.Visible = false;
+            }
             // The pending amount is cleared after each card touch, so one selection is applied to
             // one card only.
             ResetChargingMoney();

@@ -72,7 +72,7 @@ namespace AxManager
 		}
 
 		/// <summary>
-		/// Sends the typed number with the touched card. The number must parse and be positive, and
+		/// Sends the typed number with the touched card. The number must parse and be 1 to 9999, and
 		/// the admin box adds 10000, so 25 becomes 10025. Returns false without sending on bad
 		/// input.
 		/// </summary>
@@ -91,7 +91,7 @@ namespace AxManager
 			// number check
 			if (int.TryParse(index, out int result))
 			{
-				if (result <= 0)
+				if (result <= 0 || result > 9999)
 				{
 					// warning message
 					MessageBox.Show("카드 번호는 1부터 9999까지 숫자를 입력해야 합니다.", "오류", MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -13,7 +13,7 @@ namespace UniLib
         {
             try
             {
-                MD5 md5 = MD5.Create();
+                using MD5 md5 = MD5.Create();
                 byte[] hash = md5.ComputeHash(data);
                 return BitConverter.ToString(hash).Replace("-", "").ToLower();
             }
@@ -27,7 +27,7 @@ namespace UniLib
         {
             try
             {
-                MD5 md5 = MD5.Create();
+                using MD5 md5 = MD5.Create();
                 // Reads the whole file into memory before hashing.
                 byte[] data = File.ReadAllBytes(filename);
                 byte[] hash = md5.ComputeHash(data);

@@ -50,6 +50,7 @@ namespace UniLib
         private Socket _clientSocket;
         private byte[] _receiveBuffer = new byte[16384];
         protected string _receivedData = string.Empty;
+        private Decoder _decoder = Encoding.UTF8.GetDecoder();
         private bool isConnecting = false;
 
         public ParseReceivedDataFunc _ParseReceivedData;
@@ -63,6 +64,8 @@ namespace UniLib
         {
             try
             {
+                _receivedData = string.Empty;
+                _decoder.Reset();
                 _clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 
                 _clientSocket.NoDelay = true;
@@ -71,14 +74,15 @@ namespace UniLib
                 isConnecting = true;
 
                 Task connectTask = _clientSocket.ConnectAsync(hostname, serverPort);
-                // Connect attempts give up after 30 seconds; on timeout the socket is left open
-                // but not connected.
+                // Connect attempts give up after 30 seconds; on timeout the socket is closed, which
+                // also ends the pending connect.
                 Task timeOutTask = Task.Delay(30000);
 
                 // 두 작업 중 먼저 완료되는 것을 기다림
                 if (timeOutTask == await Task.WhenAny(connectTask, timeOutTask))
                 {
                     Trace.WriteLine("Failed to connect to server [TIMEOUT]");
+                    Close();
                     return;
                 }
 
@@ -135,12 +139,17 @@ namespace UniLib
 
                 if (bytesRead > 0)
                 {
-                    // Each chunk is decoded on its own, so a message split across reads or a split
-                    // multibyte UTF-8 character reaches the parser in pieces.
-                    string receivedData = Encoding.UTF8.GetString(_receiveBuffer, 0, bytesRead);
+                    // The decoder holds a multibyte UTF-8 character split across reads, and the text
+                    // after the last newline waits in _receivedData, so the parser gets whole lines.
+                    char[] chars = new char[_decoder.GetCharCount(_receiveBuffer, 0, bytesRead)];
+                    _decoder.GetChars(_receiveBuffer, 0, bytesRead, chars, 0);
+                    _receivedData += new string(chars);
+                    int iEnd = _receivedData.LastIndexOf('\n') + 1;
+                    string receivedData = _receivedData.Substring(0, iEnd);
+                    _receivedData = _receivedData.Substring(iEnd);
                     Trace.WriteLine("Received: " + receivedData);
                     
-                    if(_ParseReceivedData != null)
+                    if(_ParseReceivedData != null && iEnd > 0)
                     {
                         _ParseReceivedData(receivedData);
                     }

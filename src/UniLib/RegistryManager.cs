@@ -62,7 +62,9 @@ namespace UniLib
                     Lock();
                     // CreateSubKey opens the key or creates it, so reading can create an empty key
                     // under SOFTWARE.
-                    RegistryKey registryKey = baseRegistryKey.CreateSubKey("SOFTWARE").CreateSubKey(this.software);
+                    RegistryKey softwareKey = baseRegistryKey.CreateSubKey("SOFTWARE");
+                    RegistryKey registryKey = softwareKey.CreateSubKey(this.software);
+                    softwareKey.Close();
 
                     if (registryKey != null)
                     {
@@ -95,7 +97,7 @@ namespace UniLib
             }
 
             // def comes back when missing, so this is null only if def is null.
-            rc = GetObject(key, def).ToString();
+            rc = GetObject(key, def)?.ToString();
 
             return rc;
         }
@@ -128,7 +130,9 @@ namespace UniLib
             }
 
             // Writes are not taken under Lock, unlike reads.
-            RegistryKey registryKey = baseRegistryKey.CreateSubKey("SOFTWARE").CreateSubKey(this.software);
+            RegistryKey softwareKey = baseRegistryKey.CreateSubKey("SOFTWARE");
+            RegistryKey registryKey = softwareKey.CreateSubKey(this.software);
+            softwareKey.Close();
 
             if (registryKey == null)
             {
@@ -137,6 +141,7 @@ namespace UniLib
 
             // Stored as a string value; GetInt still parses it back.
             registryKey.SetValue(key, value);
+            registryKey.Close();
         }
 
         public void SetInt(string key, int value)
@@ -146,7 +151,9 @@ namespace UniLib
                 return;
             }
 
-            RegistryKey registryKey = baseRegistryKey.CreateSubKey("SOFTWARE").CreateSubKey(this.software);
+            RegistryKey softwareKey = baseRegistryKey.CreateSubKey("SOFTWARE");
+            RegistryKey registryKey = softwareKey.CreateSubKey(this.software);
+            softwareKey.Close();
 
             if (registryKey == null)
             {
@@ -154,6 +161,7 @@ namespace UniLib
             }
 
             registryKey.SetValue(key, value);
+            registryKey.Close();
         }
     }
 }

@@ -117,8 +117,10 @@ namespace AxManager.Tests
             Assert.False(register.TouchCard("KL12345678"));
             Find<TextBox>(register, "textBoxCardIndex").Text = "x";
             Assert.False(register.TouchCard("KL12345678"));
+            Find<TextBox>(register, "textBoxCardIndex").Text = "10000";
+            Assert.False(register.TouchCard("KL12345678"));
 
-            Assert.Equal(new[] { "카드 번호를 입력해야 합니다.", "카드 번호는 1부터 9999까지 숫자를 입력해야 합니다.", "카드 번호는 1부터 9999까지 숫자를 입력해야 합니다." }, Messages);
+            Assert.Equal(new[] { "카드 번호를 입력해야 합니다.", "카드 번호는 1부터 9999까지 숫자를 입력해야 합니다.", "카드 번호는 1부터 9999까지 숫자를 입력해야 합니다.", "카드 번호는 1부터 9999까지 숫자를 입력해야 합니다." }, Messages);
             Assert.NotEqual("카드 등록중입니다.", Find<Label>(register, "labelRegisterDesc").Text);
         }
 

@@ -48,6 +48,12 @@ namespace AxManager.Tests
         public void RebootAllAndShutdownAllReachTheServerAfterYes()
         {
             Open(2);
+            Main.LockScreen();
+            Click(Main, "buttonRebootAllPC");
+            Click(Main, "buttonShutdownAllPC");
+            Assert.Empty(Messages);
+            Main.UnlockScreen();
+
             Answer = DialogResult.No;
             Click(Main, "buttonRebootAllPC");
             Answer = DialogResult.Yes;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -35,10 +36,41 @@ namespace AxManager.Tests
                 peer.GetStream().Write(reply, 0, reply.Length);
                 Assert.True(SpinWait.SpinUntil(() => received != null, 5000));
                 Assert.Equal("{\"ID\":\"PONG\"}\n", received);
+
+                // A line that comes in two reads, cut inside a Korean character, is handed on whole.
+                received = null;
+                byte[] split = Encoding.UTF8.GetBytes("{\"ID\":\"카드\"}\n");
+                peer.GetStream().Write(split, 0, 8);
+                Thread.Sleep(200);
+                peer.GetStream().Write(split, 8, split.Length - 8);
+                Assert.True(SpinWait.SpinUntil(() => received != null, 5000));
+                Assert.Equal("{\"ID\":\"카드\"}\n", received);
                 client.Close();
             }
             listener.Stop();
             Assert.Equal(NetClient.ConnectState.Disconnected, client.State);
+        }
+
+        [Fact]
+        public void NetClientThatTimesOutStaysDisconnected()
+        {
+            Socket server = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            server.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+            server.Listen(0);
+            int port = ((IPEndPoint)server.LocalEndPoint).Port;
+            NetClient client = new NetClient();
+
+            // The first connection fills the backlog, so the client's connect goes unanswered for
+            // 30 seconds; once it gave up, room is made and the next try of its connect would get
+            // through.
+            using (TcpClient first = new TcpClient("127.0.0.1", port))
+            {
+                client.Connect("127.0.0.1", port).Wait();
+                Assert.Equal(NetClient.ConnectState.Disconnected, client.State);
+                server.Accept().Close();
+                Assert.False(SpinWait.SpinUntil(() => client.State != NetClient.ConnectState.Disconnected, 10000));
+            }
+            server.Close();
         }
 
         [Fact]
@@ -105,6 +137,47 @@ namespace AxManager.Tests
         {
             return Encoding.ASCII.GetBytes("\u0002" + cid + "\r\n\u0003");
         }
+
+        public string Held()
+        {
+            return Encoding.ASCII.GetString(m_bufRead, 0, m_iSizeRead);
+        }
+    }
+
+    /// <summary>
+    /// A socat pty pair in a new folder: Port is the reader's end, and Write writes at the other.
+    /// Mono opens Port only with stubs/rf-reader/ptyshim.c preloaded, as the README's test command
+    /// does.
+    /// </summary>
+    public sealed class Pty : IDisposable
+    {
+        public readonly string Port;
+        private readonly FileStream _card;
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly Process _socat;
+
+        public Pty()
+        {
+            Directory.CreateDirectory(_dir);
+            Port = _dir + "/rf";
+            _socat = Process.Start("socat", "pty,raw,echo=0,link=" + Port + " pty,raw,echo=0,link=" + _dir + "/card");
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(Port) && File.Exists(_dir + "/card"), 5000));
+            _card = new FileStream(_dir + "/card", FileMode.Open, FileAccess.Write);
+        }
+
+        public void Write(byte[] bytes)
+        {
+            _card.Write(bytes, 0, bytes.Length);
+            _card.Flush();
+        }
+
+        public void Dispose()
+        {
+            _card.Dispose();
+            _socat.Kill();
+            _socat.WaitForExit();
+            Directory.Delete(_dir, true);
+        }
     }
 
     public class RFFrameTests
@@ -117,6 +190,48 @@ namespace AxManager.Tests
                 cards.Add(card);
             }
             return cards;
+        }
+
+        private static string NextTouch()
+        {
+            string card = "";
+            SpinWait.SpinUntil(() => (card = Singleton<RFReader>.Instance.Dequeue()) != "", 5000);
+            return card;
+        }
+
+        [Fact]
+        public void PortIsReadAgainAfterItIsClosedAndOpened()
+        {
+            Touches();
+            using (Pty pty = new Pty())
+            {
+                FedSerialRF rf = new FedSerialRF { ComPort = pty.Port };
+                rf.OpenSerialPort();
+                pty.Write(FedSerialRF.Frame("PT12345678"));
+                Assert.Equal("PT12345678", NextTouch());
+
+                rf.CloseSerialPort();
+                rf.OpenSerialPort();
+                pty.Write(FedSerialRF.Frame("PT87654321"));
+                Assert.Equal("PT87654321", NextTouch());
+                rf.CloseSerialPort();
+            }
+        }
+
+        [Fact]
+        public void NoiseThatFillsTheReadBufferLosesNoBytes()
+        {
+            using (Pty pty = new Pty())
+            {
+                FedSerialRF rf = new FedSerialRF { ComPort = pty.Port };
+                List<byte> bytes = new List<byte>(Enumerable.Repeat((byte)'x', 4200));
+                bytes.AddRange(FedSerialRF.Frame("NZ12345678"));
+
+                rf.OpenSerialPort();
+                pty.Write(bytes.ToArray());
+                Assert.True(SpinWait.SpinUntil(() => rf.Held().EndsWith("\u0002NZ12345678\r\n\u0003"), 20000));
+                rf.CloseSerialPort();
+            }
         }
 
         [Fact]
