@@ -22,7 +22,7 @@ namespace AxManager
         private Button buttonRefreshLog;
         private Label label5;
         private Button buttonReboot;
-        private Button buttonQuit;
+        private Button buttonShutdown;
         private DateTimePicker dateTimePicker;
 
         public MachineHistoryForm()
@@ -301,7 +301,7 @@ namespace AxManager
             }
         }
 
-        private void buttonQuit_Click(object sender, EventArgs e)
+        private void buttonShutdown_Click(object sender, EventArgs e)
         {
             if (Confirm(" PC를 종료하시겠습니까?", "PC 종료"))
             {
@@ -332,7 +332,7 @@ namespace AxManager
             buttonRefreshLog = new Button();
             label5 = new Label();
             buttonReboot = new Button();
-            buttonQuit = new Button();
+            buttonShutdown = new Button();
             dateTimePicker = new DateTimePicker();
             SuspendLayout();
             // 
@@ -492,19 +492,19 @@ namespace AxManager
             buttonReboot.UseVisualStyleBackColor = false;
             buttonReboot.Click += buttonReboot_Click;
             // 
-            // buttonQuit
+            // buttonShutdown
             // 
-            buttonQuit.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            buttonQuit.BackColor = System.Drawing.Color.Maroon;
-            buttonQuit.ForeColor = System.Drawing.Color.White;
-            buttonQuit.Location = new System.Drawing.Point(1078, 585);
-            buttonQuit.Margin = new Padding(0);
-            buttonQuit.Name = "buttonQuit";
-            buttonQuit.Size = new System.Drawing.Size(140, 60);
-            buttonQuit.TabIndex = 12;
-            buttonQuit.Text = "종료";
-            buttonQuit.UseVisualStyleBackColor = false;
-            buttonQuit.Click += buttonQuit_Click;
+            buttonShutdown.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            buttonShutdown.BackColor = System.Drawing.Color.Maroon;
+            buttonShutdown.ForeColor = System.Drawing.Color.White;
+            buttonShutdown.Location = new System.Drawing.Point(1078, 585);
+            buttonShutdown.Margin = new Padding(0);
+            buttonShutdown.Name = "buttonShutdown";
+            buttonShutdown.Size = new System.Drawing.Size(140, 60);
+            buttonShutdown.TabIndex = 12;
+            buttonShutdown.Text = "종료";
+            buttonShutdown.UseVisualStyleBackColor = false;
+            buttonShutdown.Click += buttonShutdown_Click;
             // 
             // dateTimePicker
             // 
@@ -522,7 +522,7 @@ namespace AxManager
             BackColor = System.Drawing.Color.LightCyan;
             ClientSize = new System.Drawing.Size(1238, 654);
             Controls.Add(dateTimePicker);
-            Controls.Add(buttonQuit);
+            Controls.Add(buttonShutdown);
             Controls.Add(buttonReboot);
             Controls.Add(label5);
             Controls.Add(buttonRefreshLog);

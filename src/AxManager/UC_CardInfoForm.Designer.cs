@@ -9,10 +9,10 @@ namespace AxManager
         private System.ComponentModel.IContainer components = null;
 
         private System.Windows.Forms.Button button10k;
-        private System.Windows.Forms.Button button5k;
+        private System.Windows.Forms.Button button50k;
         private System.Windows.Forms.Button button100k;
         private System.Windows.Forms.Button buttonReset;
-        private System.Windows.Forms.Label labelChangingMoney;
+        private System.Windows.Forms.Label labelChargingMoney;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Label labelCardNumber;
         private System.Windows.Forms.Label labelCardUUID;
@@ -44,10 +44,10 @@ namespace AxManager
 		private void InitializeComponent()
         {
             this.button10k = new System.Windows.Forms.Button();
-            this.button5k = new System.Windows.Forms.Button();
+            this.button50k = new System.Windows.Forms.Button();
             this.button100k = new System.Windows.Forms.Button();
             this.buttonReset = new System.Windows.Forms.Button();
-            this.labelChangingMoney = new System.Windows.Forms.Label();
+            this.labelChargingMoney = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();
             this.labelCardNumber = new System.Windows.Forms.Label();
             this.labelCardUUID = new System.Windows.Forms.Label();
@@ -72,19 +72,19 @@ namespace AxManager
             this.button10k.UseVisualStyleBackColor = false;
             this.button10k.Click += new System.EventHandler(this.button10k_Click);
             // 
-            // button5k
+            // button50k
             // 
-            this.button5k.BackColor = System.Drawing.Color.MediumBlue;
-            this.button5k.Font = new System.Drawing.Font("Pretendard Variable", 16F);
-            this.button5k.ForeColor = System.Drawing.Color.White;
-            this.button5k.Location = new System.Drawing.Point(220, 20);
-            this.button5k.Margin = new System.Windows.Forms.Padding(0);
-            this.button5k.Name = "button5k";
-            this.button5k.Size = new System.Drawing.Size(180, 80);
-            this.button5k.TabIndex = 2;
-            this.button5k.Text = "50,000";
-            this.button5k.UseVisualStyleBackColor = false;
-            this.button5k.Click += new System.EventHandler(this.button5k_Click);
+            this.button50k.BackColor = System.Drawing.Color.MediumBlue;
+            this.button50k.Font = new System.Drawing.Font("Pretendard Variable", 16F);
+            this.button50k.ForeColor = System.Drawing.Color.White;
+            this.button50k.Location = new System.Drawing.Point(220, 20);
+            this.button50k.Margin = new System.Windows.Forms.Padding(0);
+            this.button50k.Name = "button50k";
+            this.button50k.Size = new System.Drawing.Size(180, 80);
+            this.button50k.TabIndex = 2;
+            this.button50k.Text = "50,000";
+            this.button50k.UseVisualStyleBackColor = false;
+            this.button50k.Click += new System.EventHandler(this.button50k_Click);
             // 
             // button100k
             // 
@@ -114,18 +114,18 @@ namespace AxManager
             this.buttonReset.UseVisualStyleBackColor = false;
             this.buttonReset.Click += new System.EventHandler(this.buttonReset_Click);
             // 
-            // labelChangingMoney
+            // labelChargingMoney
             // 
-            this.labelChangingMoney.BackColor = System.Drawing.Color.White;
-            this.labelChangingMoney.Font = new System.Drawing.Font("Pretendard Variable", 24F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
-            this.labelChangingMoney.ForeColor = System.Drawing.Color.Red;
-            this.labelChangingMoney.Location = new System.Drawing.Point(420, 150);
-            this.labelChangingMoney.Margin = new System.Windows.Forms.Padding(0);
-            this.labelChangingMoney.Name = "labelChangingMoney";
-            this.labelChangingMoney.Size = new System.Drawing.Size(490, 60);
-            this.labelChangingMoney.TabIndex = 5;
-            this.labelChangingMoney.Text = "0";
-            this.labelChangingMoney.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.labelChargingMoney.BackColor = System.Drawing.Color.White;
+            this.labelChargingMoney.Font = new System.Drawing.Font("Pretendard Variable", 24F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
+            this.labelChargingMoney.ForeColor = System.Drawing.Color.Red;
+            this.labelChargingMoney.Location = new System.Drawing.Point(420, 150);
+            this.labelChargingMoney.Margin = new System.Windows.Forms.Padding(0);
+            this.labelChargingMoney.Name = "labelChargingMoney";
+            this.labelChargingMoney.Size = new System.Drawing.Size(490, 60);
+            this.labelChargingMoney.TabIndex = 5;
+            this.labelChargingMoney.Text = "0";
+            this.labelChargingMoney.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // label1
             // 
@@ -246,10 +246,10 @@ namespace AxManager
             this.Controls.Add(this.labelCardNumber);
             this.Controls.Add(this.labelCardUUID);
             this.Controls.Add(this.label1);
-            this.Controls.Add(this.labelChangingMoney);
+            this.Controls.Add(this.labelChargingMoney);
             this.Controls.Add(this.buttonReset);
             this.Controls.Add(this.button100k);
-            this.Controls.Add(this.button5k);
+            this.Controls.Add(this.button50k);
             this.Controls.Add(this.button10k);
             this.Font = new System.Drawing.Font("Pretendard Variable", 16F);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;

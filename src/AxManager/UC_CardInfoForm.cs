@@ -76,7 +76,7 @@ namespace AxManager
 
         private void UpdateChargingMoney()
         {
-            labelChangingMoney.Text = chargingMoney.ToString("N0");
+            labelChargingMoney.Text = chargingMoney.ToString("N0");
             if (chargingMoney > 0)
             {
                 labelChargingDesc.Text = "충전하려면 카드를 터치해주세요.";
@@ -105,7 +105,7 @@ namespace AxManager
             AddChargingMoney(10000);
         }
 
-        private void button5k_Click(object sender, EventArgs e)
+        private void button50k_Click(object sender, EventArgs e)
         {
             AddChargingMoney(50000);
         }

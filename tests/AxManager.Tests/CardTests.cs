@@ -24,15 +24,15 @@ namespace AxManager.Tests
             RegisterCard(7, "AB12345678");
             Open(1);
             Click(CardInfo(), "button10k");
-            Click(CardInfo(), "button5k");
-            Assert.Equal("60,000", Find<Label>(CardInfo(), "labelChangingMoney").Text);
+            Click(CardInfo(), "button50k");
+            Assert.Equal("60,000", Find<Label>(CardInfo(), "labelChargingMoney").Text);
 
             Touch("AB12345678");
 
             Assert.True(Wait(() => Find<Label>(CardInfo(), "labelCardMoney").Text == "60,000"));
             Assert.Equal("7", Find<Label>(CardInfo(), "labelCardNumber").Text);
             Assert.Equal("AB12345678", Find<Label>(CardInfo(), "labelCardUUID").Text);
-            Assert.Equal("0", Find<Label>(CardInfo(), "labelChangingMoney").Text);
+            Assert.Equal("0", Find<Label>(CardInfo(), "labelChargingMoney").Text);
         }
 
         [Fact]

@@ -86,7 +86,7 @@ namespace AxManager.Tests
 
             Click(history, "buttonDeleteAll");
             Click(history, "buttonReboot");
-            Click(history, "buttonQuit");
+            Click(history, "buttonShutdown");
 
             Assert.True(Wait(() => Server.Output.Count(l => l.Contains("REBOOT_PC") || l.Contains("SHUTDOWN_PC")) == 2));
             Assert.Contains(Server.Output, l => l.Contains("REBOOT_PC") && l.Contains("4"));
