@@ -501,7 +501,7 @@ public class TokSerialRF : TokSerialPort
         return true;
     }
 
-    public bool SendOuptputBillOn()
+    public bool SendOutputBillOn()
     {
         lock (writeLock)
         {
