@@ -98,7 +98,7 @@ public class TokSerialPort
 		}
         catch(Exception ex)
         {
-			Trace.WriteLine("Error 1: " + ex.Message.ToString());
+			Trace.WriteLine("Error 1: " + ex.Message);
 		}
 	}
 	
@@ -115,7 +115,7 @@ public class TokSerialPort
         {
 			if(SerialPort != null && SerialPort.IsOpen)
             {
-				Trace.WriteLine("Error 2B: " + ex.Message.ToString());
+				Trace.WriteLine("Error 2B: " + ex.Message);
 			}
 		}
 	}	
@@ -131,7 +131,7 @@ public class TokSerialPort
 		}
         catch(Exception ex)
         {
-			Trace.WriteLine("Error 3: " + ex.Message.ToString());
+			Trace.WriteLine("Error 3: " + ex.Message);
 		}
 	}
 	
@@ -224,14 +224,12 @@ public class TokSerialPort
 				}
 			}
 		}
-        catch(TimeoutException ex)
+        catch(TimeoutException)
         {
-			string message = ex.Message;
 		}
         catch(Exception ex)
         {
-			Trace.WriteLine("Error 4: " + ex.Message.ToString());
-			bool open = SerialPort.IsOpen;
+			Trace.WriteLine("Error 4: " + ex.Message);
 		}
 	}
 	
@@ -271,7 +269,7 @@ public class TokSerialPort
 			this.ComPort = ((string)comPorts[0]);
 		}
 		
-		this.portStatus = "ComPort set to: " + ComPort.ToString();
+		this.portStatus = "ComPort set to: " + ComPort;
 		return ComPort;
 	}
 	

@@ -373,7 +373,7 @@ namespace AxManager
                                 // The TryParse results are not checked. A non-numeric idx leaves
                                 // id at 0, and that falls to the failure branch below.
                                 int.TryParse(connInfo["idx"].ToString(), out id);
-                                string cardInfo = (string)connInfo["card"].ToString();
+                                string cardInfo = connInfo["card"].ToString();
                                 int creditValue = 0;
                                 int.TryParse(connInfo["credit"].ToString(), out creditValue);
 
@@ -412,7 +412,7 @@ namespace AxManager
                             {
                                 int id = 0;
                                 int.TryParse(connInfo["idx"].ToString(), out id);
-                                string cardInfo = (string)connInfo["card"].ToString();
+                                string cardInfo = connInfo["card"].ToString();
                                 int creditValue = 0;
                                 int.TryParse(connInfo["value"].ToString(), out creditValue);
 
@@ -447,7 +447,7 @@ namespace AxManager
                             {
                                 int id = 0;
                                 int.TryParse(connInfo["idx"].ToString(), out id);
-                                string cardInfo = (string)connInfo["card"].ToString();
+                                string cardInfo = connInfo["card"].ToString();
                                 int creditValue = 0;
                                 int.TryParse(connInfo["value"].ToString(), out creditValue);
 
@@ -482,7 +482,7 @@ namespace AxManager
                             {
                                 int id = 0;
                                 int.TryParse(connInfo["idx"].ToString(), out id);
-                                string cardInfo = (string)connInfo["card"].ToString();
+                                string cardInfo = connInfo["card"].ToString();
 
                                 if (id > 0)
                                 {

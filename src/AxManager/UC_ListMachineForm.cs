@@ -248,7 +248,7 @@ namespace AxManager
 				bottomFont = FontManager.CustomFonts[4];
 			}
 
-			if (((Button)sender).Tag.Equals("00:00:00"))
+			if (btn.Tag.Equals("00:00:00"))
 			{
 				topBrush = brushYellow;
 				bottomBrush = brushWhite;
