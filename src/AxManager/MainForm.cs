@@ -44,7 +44,7 @@ namespace AxManager
         {
             InitializeComponent();
 
-            _idleTimeoutMinutes = UniLib.Singleton<RegistryManager>.Instance.GetInt("IdleTimeoutMinutes", 5);
+            _idleTimeoutMinutes = UniLib.Singleton<RegistryManager>.Instance.GetInt("IdleTimeoutMinutes", IdleTimeoutMinutes);
 
             idleTimer = new System.Windows.Forms.Timer();
             idleTimer.Tick += IdleTimer_Tick;
@@ -782,12 +782,11 @@ namespace AxManager
 
                     if (_prevSendPingTick > 0)
                     {
-                        // DateTime ticks are 100 ns each, so 10000L * 10000 = 100,000,000 ticks,
-                        // which is 10 seconds. The machine list is asked for again at most once
-                        // per 10 seconds, and only while the machine list form is visible. The
-                        // first tick only records the starting time.
+                        // The machine list is asked for again at most once per 10 seconds, and
+                        // only while the machine list form is visible. The first tick only
+                        // records the starting time.
                         long elapsed = System.DateTime.Now.Ticks - _prevSendPingTick;
-                        if (elapsed >= 10000L * 10000)
+                        if (elapsed >= TimeSpan.TicksPerSecond * 10)
                         {
                             if (_listMachineForm.Visible == true)
                             {
@@ -928,7 +927,7 @@ namespace AxManager
                     // The idle timeout is read again and applied the same way as in the
                     // constructor. ResetIdleTimer at the end then stops the timer if the timeout
                     // was set to zero or less.
-                    _idleTimeoutMinutes = UniLib.Singleton<RegistryManager>.Instance.GetInt("IdleTimeoutMinutes", 5);
+                    _idleTimeoutMinutes = UniLib.Singleton<RegistryManager>.Instance.GetInt("IdleTimeoutMinutes", IdleTimeoutMinutes);
                     if (_idleTimeoutMinutes > 0)
                     {
                         idleTimer.Interval = _idleTimeoutMinutes * 60 * 1000;

@@ -39,7 +39,7 @@ namespace AxManager
                     comboBoxPorts.SelectedIndex = 0;
                 }
 
-                int savedIdleTimeout = RegistryManager.Instance.GetInt("IdleTimeoutMinutes", 5);
+                int savedIdleTimeout = RegistryManager.Instance.GetInt("IdleTimeoutMinutes", MainForm.IdleTimeoutMinutes);
                 // Range is set before Value because NumericUpDown throws when Value falls outside
                 // it; a stored value above 60 or below 0 therefore lands in the catch.
                 numericIdleTimeoutMinutes.Minimum = 0;

@@ -38,10 +38,9 @@ namespace AxManager
         {
             if (string.IsNullOrEmpty(_lastCard) == false)
             {
-                // Ticks are 100 ns, so 10 * 1000 * 10000 ticks is 10 seconds since the last card
-                // touch.
+                // The shown card is cleared 10 seconds after the last touch.
                 long dt = System.DateTime.Now.Ticks - _lastCardTicks;
-                if (dt >= 10 * 1000 * 10000)
+                if (dt >= TimeSpan.TicksPerSecond * 10)
                 {
                     labelCardNumber.Text = "-";
                     _lastCard = labelCardUUID.Text = "";
